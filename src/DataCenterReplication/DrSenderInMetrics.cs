@@ -1,0 +1,52 @@
+namespace JalviVio.Core.DataCenterReplication
+{
+    using Apache.Ignite.Core.Binary;
+
+    /// <summary>
+    /// DR sender incoming statistics.
+    /// </summary>
+    internal sealed class DrSenderInMetrics : IDrSenderInMetrics
+    {
+        /** Batches received. */
+        private readonly int _batchesReceived;
+
+        /** Entries received. */
+        private readonly long _entriesReceived;
+
+        /** Bytes received. */
+        private readonly long _bytesReceived;
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="DrSenderInMetrics"/> class.
+        /// <para />
+        /// Warning! Internal API. Incompatible changes may occur.
+        /// </summary>
+        /// <param name="r">Reader.</param>
+        public DrSenderInMetrics(IBinaryRawReader r)
+        {
+            // Same layout as the receiver in-metrics: int batches, then long entries and long
+            // bytes.
+            _batchesReceived = r.ReadInt();
+            _entriesReceived = r.ReadLong();
+            _bytesReceived = r.ReadLong();
+        }
+
+        /** <inheritdoc /> */
+        public int BatchesReceived
+        {
+            get { return _batchesReceived; }
+        }
+
+        /** <inheritdoc /> */
+        public long EntriesReceived
+        {
+            get { return _entriesReceived; }
+        }
+
+        /** <inheritdoc /> */
+        public long BytesReceived
+        {
+            get { return _bytesReceived; }
+        }
+    }
+}
