@@ -3,7 +3,6 @@ using Apache.Ignite.Core;
 using Apache.Ignite.Core.Common;
 using Apache.Ignite.Core.Impl.Common;
 using Apache.Ignite.Core.Impl.Handle;
-using Apache.Ignite.Core.Log;
 using Apache.Ignite.Core.Plugin;
 using JalviVio.Core.DataCenterReplication;
 using JalviVio.Core.Product;

@@ -2,7 +2,7 @@ namespace JalviVio.Core.Security
 {
     using Apache.Ignite.Core.Binary;
     using Apache.Ignite.Core.Common;
-    using JalviVio.Core.Binary;
+    using global::JalviVio.Core.Binary;
 
     /// <summary>
     /// Basic security authenticator with passcode.

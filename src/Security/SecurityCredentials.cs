@@ -1,7 +1,7 @@
 namespace JalviVio.Core.Security
 {
     using Apache.Ignite.Core.Binary;
-    using JalviVio.Core.Binary;
+    using global::JalviVio.Core.Binary;
 
     /// <summary>
     /// Security credentials, serializable.

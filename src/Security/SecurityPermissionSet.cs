@@ -2,6 +2,7 @@ namespace JalviVio.Core.Security
 {
     using System.Collections.Generic;
     using Apache.Ignite.Core.Binary;
+    using global::JalviVio.Core.Binary;
 
     /// <summary>
     /// Client security permission set.

@@ -1,0 +1,13 @@
+namespace JalviVio.Core.DataCenterReplication
+{
+    /// <summary>
+    /// DR receiver load balancing mode.
+    /// </summary>
+    public enum DrReceiverLoadBalancingMode
+    {
+        /// <summary>
+        /// Random node.
+        /// </summary>
+        Random
+    }
+}

@@ -1,0 +1,13 @@
+namespace JalviVio.Core.DataCenterReplication
+{
+    /// <summary>
+    /// DR sender load balancing mode.
+    /// </summary>
+    public enum DrSenderLoadBalancingMode
+    {
+        /// <summary>
+        /// Random node.
+        /// </summary>
+        Random
+    }
+}
