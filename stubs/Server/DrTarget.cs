@@ -444,8 +444,8 @@ namespace JalviVio.Server
             /// <summary>Reads the sender configuration.</summary>
             public Sender(BinaryStream r)
             {
-                Connections = PluginServer.ReadCollection(r, () => PluginServer.ReadNullable(r, () => new Connection(r)))
-                              ?? new List<Connection>();
+                Connections = (PluginServer.ReadCollection(r, () => PluginServer.ReadNullable(r, () => new Connection(r)))
+                               ?? new List<Connection>()).Where(c => c != null).ToList();
                 CacheNames = PluginServer.ReadCollection(r, r.ReadString);
                 r.ReadLong();  // Health check frequency.
                 r.ReadInt();  // Max errors.

@@ -32,7 +32,7 @@ namespace JalviVio.Server
         /** Snapshot: answers no op. */
         private readonly ServerTarget _snapshot;
 
-        /** ACL of the passcode authenticator, or null without one. */
+        /** ACL of the passcode authenticator (a null ACL has no entries), or null without one. */
         private readonly List<(Credentials Credentials, PermissionSet Permissions)> _acl;
 
         /** The node's own credentials, or null. */
@@ -56,7 +56,8 @@ namespace JalviVio.Server
             r.ReadBoolean();  // Rolling updates: one version here.
             node.DataCenterId = r.ReadByte();
             _dr = new DrTarget(node, r);
-            _acl = ReadNullable(r, () => ReadCollection(r, () => (new Credentials(r), new PermissionSet(r))));
+            _acl = ReadNullable(r, () => ReadCollection(r, () => (new Credentials(r), new PermissionSet(r)))
+                                         ?? new List<(Credentials, PermissionSet)>());
             _credentials = ReadNullable(r, () => new Credentials(r));
             r.ReadBoolean();  // Snapshot configuration present: it has no settings.
             r.ReadBoolean();  // Cache names or IDs on the remote hub: names here.
