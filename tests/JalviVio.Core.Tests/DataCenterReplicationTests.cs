@@ -109,12 +109,12 @@ namespace JalviVio.Core.Tests
         }
 
         [Fact]
-        public void StateTransferIsListedWithErrorForUnconnectedDataCenter()
+        public async Task StateTransferIsListedWithErrorForUnconnectedDataCenter()
         {
             Put(1, 2);
 
-            _senderDr.StartStateTransferAsync("orders", 2).Wait();
-            _senderDr.StartStateTransferAsync("orders", 9).Wait();
+            await _senderDr.StartStateTransferAsync("orders", 2);
+            await _senderDr.StartStateTransferAsync("orders", 9);
 
             var transfers = new List<ICacheDrStateTransfer>(_senderDr.GetStateTransfers("orders"));
             Assert.Equal(new byte[] {2}, transfers[0].DataCenterIds);
