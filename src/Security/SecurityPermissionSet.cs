@@ -75,9 +75,8 @@ namespace JalviVio.Core.Security
         /// </summary>
         private static void WritePermissions(IBinaryRawWriter writer, ICollection<SecurityPermission> permissions)
         {
-            // Written as int, yet ReadPermissions reads each as a byte, so the two methods serve
-            // different peers.
-            writer.WriteCollection(permissions, (w, p) => w.WriteInt((int)p));
+            // Each permission is written as a byte, as ReadPermissions reads it.
+            writer.WriteCollection(permissions, (w, p) => w.WriteByte((byte)p));
         }
 
         /// <summary>

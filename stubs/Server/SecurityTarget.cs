@@ -89,7 +89,7 @@ namespace JalviVio.Server
     }
 
     /// <summary>
-    /// Permission set: read as the plug-in writes it (ints), written as the server writes it (bytes).
+    /// Permission set: read and written with each permission as a byte.
     /// </summary>
     internal sealed class PermissionSet
     {
@@ -111,7 +111,7 @@ namespace JalviVio.Server
             _defaultAllowAll = r.ReadBoolean();
             _task = ReadMap(r);
             _cache = ReadMap(r);
-            _system = PluginServer.ReadCollection(r, r.ReadInt);
+            _system = PluginServer.ReadCollection(r, () => (int) r.ReadByte());
         }
 
         /// <summary>Writes the permission set.</summary>
@@ -125,7 +125,7 @@ namespace JalviVio.Server
 
         private static List<(string, List<int>)> ReadMap(BinaryStream r)
         {
-            return PluginServer.ReadCollection(r, () => (r.ReadString(), PluginServer.ReadCollection(r, r.ReadInt)));
+            return PluginServer.ReadCollection(r, () => (r.ReadString(), PluginServer.ReadCollection(r, () => (int) r.ReadByte())));
         }
 
         private static void WriteMap(BinaryStream w, List<(string Name, List<int> Permissions)> map)
