@@ -111,7 +111,7 @@ namespace JalviVio.Server
             _defaultAllowAll = r.ReadBoolean();
             _task = ReadMap(r);
             _cache = ReadMap(r);
-            _system = PluginServer.ReadCollection(r, () => (int) r.ReadByte());
+            _system = ReadPermissions(r);
         }
 
         /// <summary>Writes the permission set.</summary>
@@ -125,7 +125,12 @@ namespace JalviVio.Server
 
         private static List<(string, List<int>)> ReadMap(BinaryStream r)
         {
-            return PluginServer.ReadCollection(r, () => (r.ReadString(), PluginServer.ReadCollection(r, () => (int) r.ReadByte())));
+            return PluginServer.ReadCollection(r, () => (r.ReadString(), ReadPermissions(r)));
+        }
+
+        private static List<int> ReadPermissions(BinaryStream r)
+        {
+            return PluginServer.ReadCollection(r, () => (int) r.ReadByte());
         }
 
         private static void WriteMap(BinaryStream w, List<(string Name, List<int> Permissions)> map)
