@@ -1,3 +1,4 @@
+using Apache.Ignite.Core.Binary;
 using Apache.Ignite.Core.Impl.Handle;
 using Apache.Ignite.Core.Plugin;
 
@@ -33,15 +34,15 @@ namespace JalviVio.Core.DataCenterReplication
             // lives in that one registry.
             context.RegisterCallback(
                 (long) Op.CreateFilter,
-                (PluginCallback) (((reader, _) => CreateFilter(reader, registry, context))));
+                (reader, _) => CreateFilter(reader, registry, context));
 
             context.RegisterCallback(
                 (long) Op.ApplyFilter,
-                (PluginCallback) (((reader, _) => ApplyFilter(reader, registry))));
+                (reader, _) => ApplyFilter(reader, registry));
 
             context.RegisterCallback(
                 (long) Op.DestroyFilter,
-                (PluginCallback) (((reader, _) => DestroyFilter(reader, registry))));
+                (reader, _) => DestroyFilter(reader, registry));
         }
 
         /// <summary>
@@ -51,15 +52,12 @@ namespace JalviVio.Core.DataCenterReplication
         /// <param name="registry">Handle registry.</param>
         /// <param name="context">Plugin context.</param>
         /// <returns>Filter holder pointer.</returns>
-        private static long CreateFilter(Apache.Ignite.Core.Binary.IBinaryRawReader reader, HandleRegistry registry,
+        private static long CreateFilter(IBinaryRawReader reader, HandleRegistry registry,
             IPluginContext<JalviVioPluginConfiguration> context)
         {
-            // The holder reads its own state from the reader, using the context.
-            CacheDrEntryFilterHolder holder = new CacheDrEntryFilterHolder(reader, context);
-
-            // The handle returned here is what the server later passes back to apply and destroy
-            // the filter.
-            return registry.AllocateSafe(holder);
+            // The holder reads its own state from the reader, using the context. The handle
+            // returned here is what the server later passes back to apply and destroy the filter.
+            return registry.AllocateSafe(new CacheDrEntryFilterHolder(reader, context));
         }
 
         /// <summary>
@@ -67,7 +65,7 @@ namespace JalviVio.Core.DataCenterReplication
         /// </summary>
         /// <param name="reader">The reader.</param>
         /// <param name="registry">Handle registry.</param>
-        private static long DestroyFilter(Apache.Ignite.Core.Binary.IBinaryRawReader reader, HandleRegistry registry)
+        private static long DestroyFilter(IBinaryRawReader reader, HandleRegistry registry)
         {
             // Frees the handle read from the stream; the constant zero result is ignored.
             registry.Release(reader.ReadLong(), false);
@@ -75,7 +73,7 @@ namespace JalviVio.Core.DataCenterReplication
             return 0;
         }
 
-        private static long ApplyFilter(Apache.Ignite.Core.Binary.IBinaryRawReader reader, HandleRegistry registry)
+        private static long ApplyFilter(IBinaryRawReader reader, HandleRegistry registry)
         {
             // Reads the handle first and then leaves the rest of the stream for the filter; the
             // bool becomes 1 for true and 0 for false.
