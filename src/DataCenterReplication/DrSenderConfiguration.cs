@@ -51,9 +51,7 @@ namespace JalviVio.Core.DataCenterReplication
         /// </summary>
         public DrSenderConfiguration()
         {
-            // Same value as DefaultMaxFailedConnectAttempts but written as a literal, so changing
-            // the constant does not change this default.
-            MaxFailedConnectAttempts = 5;
+            MaxFailedConnectAttempts = DefaultMaxFailedConnectAttempts;
             MaxErrors = DefaultMaxErrors;
             HealthCheckFrequency = DefaultHealthCheckFrequency;
             SystemRequestTimeout = DefaultSystemRequestTimeout;
@@ -73,7 +71,7 @@ namespace JalviVio.Core.DataCenterReplication
         /// Defaults to <see cref="DefaultMaxFailedConnectAttempts"/>. Negative values or <c>0</c> mean infinite number
         /// of reconnect attempts.
         /// </summary>
-        [DefaultValue(5)]
+        [DefaultValue(DefaultMaxFailedConnectAttempts)]
         public int MaxFailedConnectAttempts { get; set; }
 
         /// <summary>
