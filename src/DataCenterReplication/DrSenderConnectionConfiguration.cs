@@ -80,8 +80,7 @@ namespace JalviVio.Core.DataCenterReplication
             // The enum is sent as its int value, so changing DrReceiverLoadBalancingMode numbering
             // changes what the server sees.
             writer.WriteInt((int)LoadBalancingMode);
-            // Each id is written through the outer writer, not the lambda's w argument.
-            writer.WriteCollection(IgnoredDataCenterIds, (w, b) => writer.WriteByte(b));
+            writer.WriteCollection(IgnoredDataCenterIds, (w, b) => w.WriteByte(b));
             writer.WriteBoolean(AwaitAcknowledge);
         }
     }
