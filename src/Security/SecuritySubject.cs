@@ -32,14 +32,10 @@ namespace JalviVio.Core.Security
 
             // Address and permissions are each preceded by a presence flag; when it is false, no
             // data follows and the value is null.
-            var hasAddress = reader.ReadBoolean();
-
             // The host string is read before the port.
-            _address = hasAddress ? new DnsEndPoint(reader.ReadString(), reader.ReadInt()) : null;
+            _address = reader.ReadBoolean() ? new DnsEndPoint(reader.ReadString(), reader.ReadInt()) : null;
 
-            var hasPermissions = reader.ReadBoolean();
-
-            _permissions = hasPermissions ? new SecurityPermissionSet(reader) : null;
+            _permissions = reader.ReadBoolean() ? new SecurityPermissionSet(reader) : null;
         }
 
         /** <inheritdoc /> */
